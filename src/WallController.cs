@@ -375,8 +375,8 @@ public class WallController : MonoBehaviour
 		var wall2IdxDif = (int)((x - wall1.gameObject.transform.position.x) / WALL_WIDTH);
 		var wall2 = walls[(minWallIdx + wall2IdxDif) % wallCnt];
 		var idx_in_wall = (int)(TEXTURE_W * Mathf.Repeat(x / WALL_WIDTH, 1));
-		var top = wall2.get_top(idx_in_wall);
-		var bot = wall2.get_bot(idx_in_wall);
+		var top = wall2.get_top(idx_in_wall + 1);
+		var bot = wall2.get_bot(idx_in_wall + 1);
 		var height = top.y - bot.y;	
 		float dst = 0;
 		dst = bot.y + height * rnd_treasure.next_x(0.2f, 0.8f);
