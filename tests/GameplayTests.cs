@@ -16,10 +16,6 @@ public class GameplayTests
 
 	static WallController Walls => GameObject.Find("Walls").GetComponent<WallController>();
 
-	static AudioSource[] Sources() => GameObject.Find("AudioManager").GetComponents<AudioSource>();
-
-	static string Label(string name) => GameObject.Find(name).GetComponent<Text>().text;
-
 	static void PlayUntil(Func<bool> done, float seconds)
 	{
 		for (int i = 0; i < seconds * 30 && !done(); i++)
@@ -60,10 +56,10 @@ public class GameplayTests
 		Assert.Equal(4, Player.position.x, 0);
 		Assert.True(Player.position.y > 2.5f);
 		Assert.Equal(Player.position.x, Camera.main.transform.position.x);
-		Assert.Equal("breath_in", Sources()[1].clip.name);
+		Assert.Equal("breath_in", MenuTests.Sources()[1].clip.name);
 		Host.Command("wait 1");
 		Assert.True(Player.position.y < 0);
-		Assert.Equal("breath_out", Sources()[1].clip.name);
+		Assert.Equal("breath_out", MenuTests.Sources()[1].clip.name);
 		Host.Command("wait 57");
 		Assert.True(Player.position.x > 200);
 		Host.Command("wait 1");
@@ -77,8 +73,8 @@ public class GameplayTests
 		var treasure = Walls.treasure;
 		Assert.True(InCave(treasure.transform.position));
 		Host.Command("hold Space 0.5");
-		PlayUntil(() => Sources()[2].isPlaying, 1);
-		Assert.Equal("grab", Sources()[2].clip.name);
+		PlayUntil(() => MenuTests.Sources()[2].isPlaying, 1);
+		Assert.Equal("grab", MenuTests.Sources()[2].clip.name);
 		int score = TextScorePanel.Instance.score();
 		treasure.gameObject.SendMessage("OnTriggerEnter2D", null);
 		Assert.Equal(score, TextScorePanel.Instance.score());
@@ -104,9 +100,9 @@ public class GameplayTests
 		float start = Player.position.x;
 		Host.Command("wait 2");
 		int metres = (int)((Player.position.x - start) * 0.6f);
-		Assert.Equal(metres + "m", Label("Score"));
+		Assert.Equal(metres + "m", MenuTests.Label("Score"));
 		Walls.player.GetComponent<PlayerMovement>().BumpOxygen();
-		Assert.Equal(metres + 10 + "m", Label("Score"));
+		Assert.Equal(metres + 10 + "m", MenuTests.Label("Score"));
 		Host.Command("wait 0.1");
 		Assert.InRange(GameObject.Find("Score").GetComponent<Text>().color.b, 0.2f, 0.5f);
 		Host.Command("wait 0.3");
@@ -121,7 +117,7 @@ public class GameplayTests
 		Play(mode);
 		PlayUntil(() => Walls.wall_material.GetColor("_Color").r > 0.5f, 5);
 		Assert.Equal(mode == PlayerMovement.GAMETYPE_ARCADE, Player.position.x < 1);
-		Assert.Equal(mode == PlayerMovement.GAMETYPE_ARCADE, Label("HighScore").StartsWith("max: "));
+		Assert.Equal(mode == PlayerMovement.GAMETYPE_ARCADE, MenuTests.Label("HighScore").StartsWith("max: "));
 		Host.Command("wait 0.5");
 		Assert.Equal(0.01f, Walls.wall_material.GetColor("_Color").r);
 	}

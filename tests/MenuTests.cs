@@ -8,13 +8,13 @@ using Xunit;
 public class MenuTests
 {
 	// The AudioManager's sources: music, breath, effects.
-	static AudioSource[] Sources() => GameObject.Find("AudioManager").GetComponents<AudioSource>();
+	internal static AudioSource[] Sources() => GameObject.Find("AudioManager").GetComponents<AudioSource>();
 
 	static float[] Volumes() => Sources().Select(s => s.volume).ToArray();
 
 	static string Sprite(string name) => GameObject.Find(name).GetComponent<SpriteRenderer>().sprite.name;
 
-	static string Label(string name) => GameObject.Find(name).GetComponent<Text>().text;
+	internal static string Label(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
 	[Fact]
 	public void SplashLoadsTheMenuAfterOneSecond()

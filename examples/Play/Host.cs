@@ -73,10 +73,12 @@ public static class Host
 				s += $" \"{text.text}\" " + Show(text.color);
 			var sprite = obj.GetComponent<SpriteRenderer>();
 			if (sprite != null)
-				s += " sprite " + sprite.sprite?.name;
+				s += " sprite " + sprite.sprite?.name + " " + Show(sprite.color);
 			var r = obj.GetComponent<Renderer>();
+			var p = obj.transform.position;
+			var size = obj.transform.localScale;
 			if (r != null)
-				s += FormattableString.Invariant($" at ({obj.transform.position.x:F2}, {obj.transform.position.y:F2})");
+				s += FormattableString.Invariant($" at ({p.x:F2}, {p.y:F2}) size ({size.x:F2}, {size.y:F2})");
 			if (r?.material != null)
 				s += " " + Show(r.material.GetColor("_Color"));
 			if (s != obj.name)
@@ -94,17 +96,17 @@ public static class Host
 		return obj;
 	}
 
-	static GameObject Sprite(string name, string sprite, float x = 0, float y = 0, GameObject parent = null)
+	static GameObject WithSprite(string name, string sprite, float x = 0, float y = 0, GameObject parent = null)
 	{
 		var obj = Make(name, x, y, parent);
 		obj.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(sprite);
 		return obj;
 	}
 
-	static void MainCamera(float x = 0)
+	static void MainCamera()
 	{
-		var cam = Make("Main Camera", x).AddComponent<Camera>();
-		cam.transform.localPosition = new Vector3(x, 0, -10);
+		var cam = Make("Main Camera").AddComponent<Camera>();
+		cam.transform.localPosition = new Vector3(0, 0, -10);
 		cam.orthographicSize = 10;
 		cam.aspect = 16 / 9f;
 	}
@@ -112,12 +114,12 @@ public static class Host
 	static void Splash()
 	{
 		MainCamera();
-		Sprite("Splash", "splash").AddComponent<SplashController>();
+		WithSprite("Splash", "splash").AddComponent<SplashController>();
 	}
 
 	static DiveButton Button(string name, float x)
 	{
-		var button = Sprite(name, name.ToLower() + "_on", x, -8).AddComponent<DiveButton>();
+		var button = WithSprite(name, name.ToLower() + "_on", x, -8).AddComponent<DiveButton>();
 		button.sprite_on = Resources.Load<Sprite>(name.ToLower() + "_on");
 		button.sprite_off = Resources.Load<Sprite>(name.ToLower() + "_off");
 		return button;
@@ -127,7 +129,7 @@ public static class Host
 	{
 		MainCamera();
 		var menu = Make("Menu").AddComponent<MenuController>();
-		menu.button_panel = Sprite("Buttons", "buttons");
+		menu.button_panel = WithSprite("Buttons", "buttons");
 		menu.button_panel_dev = Make("DevButtons");
 		menu.button_music = Button("Music", 10);
 		menu.button_sounds = Button("Sounds", 13);
@@ -135,7 +137,7 @@ public static class Host
 		menu.button_info.gameObject.AddComponent<ButtonInfoScript>();
 		var bubbles = Make("Bubbles");
 		for (int i = 0; i < 6; i++)
-			Sprite("Bubble" + i, "bubble", 0, -20, bubbles).AddComponent<SplashBubble>();
+			WithSprite("Bubble" + i, "bubble", 0, -20, bubbles).AddComponent<SplashBubble>();
 	}
 
 	static void About()
@@ -155,7 +157,7 @@ public static class Host
 	static void Gameplay()
 	{
 		MainCamera();
-		var player = Sprite("Player", "diver");
+		var player = WithSprite("Player", "diver");
 		player.AddComponent<CircleCollider2D>();
 		player.AddComponent<Rigidbody2D>();
 		player.AddComponent<PlayerMovement>();
@@ -174,12 +176,12 @@ public static class Host
 			wall.AddComponent<Wall>();
 		}
 
-		var treasure = Sprite("Treasure", "oxygen", 4, 0);
+		var treasure = WithSprite("Treasure", "oxygen", 4, 0);
 		treasure.AddComponent<CircleCollider2D>().isTrigger = true;
 		walls.treasure = treasure.AddComponent<TreasureScript>();
 		walls.treasure.sprite_oxygen = Resources.Load<Sprite>("oxygen");
 
-		walls.fish_school = Sprite("FishSchool", "fish").AddComponent<SchoolController>();
+		walls.fish_school = WithSprite("FishSchool", "fish").AddComponent<SchoolController>();
 
 		var shapes = Make("Shapes");
 		walls.shape_controller = shapes.AddComponent<ShapeController>();
@@ -191,7 +193,7 @@ public static class Host
 			walls.shape_controller.wrecks[i] = wreck;
 		}
 
-		var whale = Sprite("Whale", "whale");
+		var whale = WithSprite("Whale", "whale");
 		whale.transform.localScale = new Vector3(8, 3, 1);
 		whale.AddComponent<Whale>().player = player;
 
