@@ -53,7 +53,7 @@ public class RulesTests
 		Assert.True(Narrowest(PlayerMovement.GAMETYPE_ARCADE) < Narrowest(PlayerMovement.GAMETYPE_ZEN));
 	}
 
-	// x + 37 = 42 falls on a wall's first point, which the treasure once read past.
+	// x + 37 = 42 falls at a wall's start, where the treasure once read the off-screen corner point.
 	[Theory]
 	[InlineData(5f)]
 	[InlineData(12.3f)]
