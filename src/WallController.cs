@@ -334,10 +334,10 @@ public class WallController : MonoBehaviour
 			move_shape();
 		}
 		if (colliding) {
-			float dt_ms = Time.time - collision_ts;
-			if (dt_ms < 0.5f) {
-				float i = Mathf.Lerp(1.0f, 0.0f, dt_ms * 2);
-				wall_material.SetColor("_Color", new Color(i, i, i, 1));
+			float dt = Time.time - collision_ts;
+			if (dt < 0.5f) {
+				float grey = Mathf.Lerp(1.0f, 0.0f, dt * 2);
+				wall_material.SetColor("_Color", new Color(grey, grey, grey, 1));
 			} else {
 				wall_material.SetColor("_Color", new Color(0.01f, 0, 0, 1));
 				colliding = false;
