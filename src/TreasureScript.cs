@@ -104,9 +104,6 @@ public class TreasureScript : MonoBehaviour
 			}
 
 		} else { //STATE 1 JUST FLOATING AROUND
-
-			float angle = 0.5f - 0.06f*Mathf.Repeat(Time.time, 1);
-
 		}
 		
 	}

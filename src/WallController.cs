@@ -111,10 +111,8 @@ public class WallController : MonoBehaviour
 			int rnd_i = Randomish.seed_date;
 			float low_height = WALL_LOW + free_space * Mathf.Sin (x * 2) / 2 + 0.5f;
 			float squ = (WALL_HIGH - WALL_LOW) * 0.5f * (1 + Mathf.Sin (SQUEEZE_SCALE * (x - rnd_i % 71))) * (1 + Mathf.Sin(1.3f * SQUEEZE_SCALE * (x - rnd_i % 13)));
-			float bot = 0;
-			float top = 0;
-			top = Mathf.Lerp(low_height + min_clearance / 2, WALL_HIGH, squ);
-			bot = Mathf.Lerp(low_height - min_clearance / 2, WALL_LOW, squ);
+			float top = Mathf.Lerp(low_height + min_clearance / 2, WALL_HIGH, squ);
+			float bot = Mathf.Lerp(low_height - min_clearance / 2, WALL_LOW, squ);
 			if (x > level_walls) {
 				float dif = Mathf.Pow(x - level_walls, 4);
 				top += dif;
@@ -150,10 +148,8 @@ public class WallController : MonoBehaviour
 			int rnd_i = Randomish.seed_date;
 			float low_height = WALL_LOW + min_clearance / 2  + free_space * (0.25f * (Mathf.Sin(x * 7) + Mathf.Sin (x * 3)) + 0.5f);
 			float squ = 0.25f * (1 + Mathf.Sin (SQUEEZE_SCALE * (x - rnd_i % 71))) * (1 + Mathf.Sin(1.3f * SQUEEZE_SCALE * (x - rnd_i % 13)));
-			float bot = 0;
-			float top = 0;
-			top = Mathf.Lerp(low_height + min_clearance / 2, WALL_HIGH, squ);
-			bot = Mathf.Lerp(low_height - min_clearance / 2, WALL_LOW, squ);
+			float top = Mathf.Lerp(low_height + min_clearance / 2, WALL_HIGH, squ);
+			float bot = Mathf.Lerp(low_height - min_clearance / 2, WALL_LOW, squ);
 			if (x > level_walls) {
 				float dif = Mathf.Pow(x - level_walls, 4);
 				top += dif;
@@ -190,10 +186,8 @@ public class WallController : MonoBehaviour
 			float low_height = WALL_LOW + min_clearance / 2  + free_space * (0.25f * (Mathf.Sin(x * 5) + Mathf.Sin (x * 3)) + 0.5f);
 			float squ = (Mathf.Sin (SQUEEZE_SCALE * (x - (rnd_i % 71))) + 1) * (Mathf.Sin(1.3f * SQUEEZE_SCALE * (x - rnd_i % 13)) + 1) / 4;
 			min_clearance = min_clearance * (1 + 0.2f * Mathf.Pow(Mathf.Abs(0.25f * (3 * Mathf.Cos(3 * x) + 5 * Mathf.Cos(5 * x))), 1.5f));
-			float bot = 0;
-			float top = 0;
-			top = Mathf.Lerp(low_height + min_clearance / 2, WALL_HIGH, squ);
-			bot = Mathf.Lerp(low_height - min_clearance / 2, WALL_LOW, squ);
+			float top = Mathf.Lerp(low_height + min_clearance / 2, WALL_HIGH, squ);
+			float bot = Mathf.Lerp(low_height - min_clearance / 2, WALL_LOW, squ);
 			if (x > level_walls) {
 				float dif = Mathf.Pow(x - level_walls, 4);
 				top += dif;
@@ -350,7 +344,6 @@ public class WallController : MonoBehaviour
 
 	public void move_fish_school()
 	{
-		float x_old = fish_school.gameObject.transform.position.x;
 		float x_new = player.transform.position.x + rnd_fish.next_x(17, 37);
 		fish_school.gameObject.transform.position = new Vector3(x_new, 0, 0);
 		var scale = rnd_fish.next_x(0.1f, 0.2f);
@@ -378,8 +371,7 @@ public class WallController : MonoBehaviour
 		var top = wall2.get_top(idx_in_wall + 1);
 		var bot = wall2.get_bot(idx_in_wall + 1);
 		var height = top.y - bot.y;	
-		float dst = 0;
-		dst = bot.y + height * rnd_treasure.next_x(0.2f, 0.8f);
+		float dst = bot.y + height * rnd_treasure.next_x(0.2f, 0.8f);
 		var scale = wall2.transform.localScale;
 		var nxt_treasure_point = wall2.gameObject.transform.position + new Vector3(scale.x * top.x, scale.y * dst, 0);
 		treasure.move(nxt_treasure_point, false, height > 0.5f);
